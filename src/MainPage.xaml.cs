@@ -463,6 +463,7 @@ public partial class MainPage : ContentPage
             return;
         }
         List<Predalnik> Pred = new List<Predalnik>();
+        int prviPredalnik = predalnik;
         do
         {
             //Predalnik-------------------
@@ -564,9 +565,9 @@ public partial class MainPage : ContentPage
                     {
                         return;
                     }
-                    // Cancelling this prompt gives null, not "", so the check does not catch it;
-                    // int.Parse is never used on this value. A null count would be stored.
-                    if (stElementov == "")
+                    // Cancelling this prompt gives null and ends the entry as an empty field does;
+                    // int.Parse is never used on this value.
+                    if (string.IsNullOrEmpty(stElementov))
                     {
                         return;
                     }
@@ -579,7 +580,7 @@ public partial class MainPage : ContentPage
                     {
                         return;
                     }
-                    if (imeArtiklov == "")
+                    if (string.IsNullOrEmpty(imeArtiklov))
                     {
                         return;
                     }
@@ -702,7 +703,7 @@ public partial class MainPage : ContentPage
             pred1.Predali = Pr;
             pred.Add(pred1);
             predalnik++;
-        } while (predalnik < stPredalnikov + 1);
+        } while (predalnik < prviPredalnik + stPredalnikov);
     }
     public async Task<string> TakePhoto()
     {

@@ -58,6 +58,23 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
+    public async Task DodajPredalnike_ACancelledAmountOrNameEndsTheEntry()
+    {
+        Run("Dodaj predalnike", "1", "Omara", "1", "2", "10", "Vijaki", "5", "Cancel");
+        Run("Dodaj predalnike", "1", "Druga", "1", "1", "Cancel");
+        Assert.Equal(["1 1 1 Vijaki 10 10 Omara"], await Rows());
+    }
+
+    [Fact]
+    public async Task DodajPredalnike_AddsTheCountAskedAfterTheExistingCabinets()
+    {
+        Run(OneCabinet);
+        var page = Pages(Run("Dodaj predalnike", "2", "A", "1", "1", "3", "X", "B", "1", "1", "4", "Y"))[^1];
+        Assert.Contains("Predalnik št. 2  A\nPredal št. 1\nslika 3\n3\nkljukica 3 [x]\nPredalnik št. 3  B\nPredal št. 1\nslika 4\n4\n", page);
+        Assert.Equal(["1 1 1 Vijaki 10 10 Omara", "1 1 2 Matice 5 5 Omara", "2 1 1 X 3 3 A", "3 1 1 Y 4 4 B"], await Rows());
+    }
+
+    [Fact]
     public async Task Slika_TakesPiecesAndUnchecksTheItem()
     {
         Assert.Contains("slika 1\n7\nkljukica 1 [ ]\nslika 2\n5\nkljukica 2 [x]\n", Pages(Run([.. OneCabinet, "slika 1", "3"]))[^1]);
