@@ -206,7 +206,7 @@ public partial class MainPage : ContentPage
                                                                     if (rezultat >= 0)
                                                                     {
                                                                         p9.Text = rezultat.ToString();
-                                                                        optimizacijaOdsteja = true;
+                                                                        optimizacijaOdsteja = odstej != 0;
                                                                         foreach (var shrani in Hasheki)
                                                                         {
                                                                             ujemanje = p9.GetHashCode();
@@ -253,8 +253,8 @@ public partial class MainPage : ContentPage
                                                                 }
                                                                 // The Label comes before the CheckBox in stInKlj, so
                                                                 // by the time the CheckBox is reached the flag is
-                                                                // already set. Unchecking it marks the item as short
-                                                                // for the shopping list.
+                                                                // already set when pieces were taken. Unchecking it
+                                                                // marks the item as short for the shopping list.
                                                                 if (optimizacijaOdsteja)//Kljukica se odznači šele ko odšteje vsaj enkrat, tako kljukica odobri dejanje
                                                                 {
                                                                     try
@@ -439,7 +439,9 @@ public partial class MainPage : ContentPage
     /// <summary>
     /// Builds new cabinets one prompt at a time. Each item is saved to the database as soon as it
     /// is entered, so cancelling part way leaves the items already entered in the database. The
-    /// cabinet is only added to the screen when it is complete.
+    /// cabinet is added to the screen when it is complete; an entry ended after some of its items
+    /// were saved rebuilds the screen from the database, so they show and the next cabinet takes
+    /// the next number.
     /// </summary>
     private async void btnDodajPredalnike_Clicked(object sender, EventArgs e)
     {
@@ -533,10 +535,12 @@ public partial class MainPage : ContentPage
                 }
                 catch
                 {
+                    btnOsvezi_Clicked(null, null);
                     return;
                 }
                 if (stArtiklov == 0)
                 {
+                    btnOsvezi_Clicked(null, null);
                     return;
                 }
 
@@ -569,6 +573,7 @@ public partial class MainPage : ContentPage
                     // int.Parse is never used on this value.
                     if (string.IsNullOrEmpty(stElementov))
                     {
+                        btnOsvezi_Clicked(null, null);
                         return;
                     }
                     var imeArtiklov = "";
@@ -582,6 +587,7 @@ public partial class MainPage : ContentPage
                     }
                     if (string.IsNullOrEmpty(imeArtiklov))
                     {
+                        btnOsvezi_Clicked(null, null);
                         return;
                     }
                     var Enota = new VerticalStackLayout
@@ -616,11 +622,12 @@ public partial class MainPage : ContentPage
                     // SlikaClicked and UrejanjeElementov.
                     kljukica.IsEnabled = false;
                     var pickOptions = new PickOptions();
+                    potIzdelaneSlike = "";
                     try
                     {
-                        // TakePhoto also writes potIzdelaneSlike. When capture is not supported or
-                        // is cancelled, it returns "", so the item is stored with an empty image
-                        // path.
+                        // TakePhoto also writes potIzdelaneSlike. When capture is not supported, is
+                        // cancelled or fails before a file is made, the path stays "", so the item
+                        // is stored with an empty image path.
                         potIzdelaneSlike = await TakePhoto();
                         slika.Source = ImageSource.FromFile(potIzdelaneSlike);
                     }
@@ -730,12 +737,10 @@ public partial class MainPage : ContentPage
     private async void btnSeznam_Clicked(object sender, EventArgs e)
     {
         DodajPritisk();
-        PripravaSeznama();
-        // PripravaSeznama is async void and is not awaited, so the scroll may run before the list
-        // has been filled.
+        await PripravaSeznama();
         await Pogled.ScrollToAsync(Pogled2, ScrollToPosition.End, true);
     }
-    public async void PripravaSeznama()
+    public async Task PripravaSeznama()
     {
         // This Clear is an extension method on the layout; btnOdstraniSeznam uses Children.Clear
         // instead.
@@ -757,8 +762,8 @@ public partial class MainPage : ContentPage
         var ArtikliVDb = await database.GetItemsAsync();
         foreach (var x in ArtikliVDb)
         {
-            // An empty or non-numeric amount throws here, and because the method is async void the
-            // exception is not caught by the caller.
+            // An empty or non-numeric amount throws here, and neither this method nor
+            // btnSeznam_Clicked catches the exception.
             int trenutna = Int32.Parse(x.TrenutnaKolicinaArtikla);
             int potrebna = Int32.Parse(x.KolicinaArtikla);
             // Only items below their target are listed. Example: target 10 with 7 left shows

@@ -58,11 +58,13 @@ public class JobsTests : IDisposable
     }
 
     [Fact]
-    public async Task DodajPredalnike_ACancelledAmountOrNameEndsTheEntry()
+    public async Task DodajPredalnike_ACancelledAmountOrNameEndsTheEntry_TheNextCabinetTakesTheNextNumber()
     {
-        Run("Dodaj predalnike", "1", "Omara", "1", "2", "10", "Vijaki", "5", "Cancel");
-        Run("Dodaj predalnike", "1", "Druga", "1", "1", "Cancel");
-        Assert.Equal(["1 1 1 Vijaki 10 10 Omara"], await Rows());
+        var page = Pages(Run("Dodaj predalnike", "1", "Omara", "1", "2", "10", "Vijaki", "5", "Cancel",
+            "Dodaj predalnike", "1", "Druga", "1", "1", "Cancel",
+            "Dodaj predalnike", "1", "Tretja", "1", "1", "3", "Matice"))[^1];
+        Assert.Contains("Predalnik št. 1 Omara\nPredal št. 1\nslika 1\n10\nkljukica 1 [x]\nPredalnik št. 2  Tretja\nPredal št. 1\nslika 2\n3\n", page);
+        Assert.Equal(["1 1 1 Vijaki 10 10 Omara", "2 1 1 Matice 3 3 Tretja"], await Rows());
     }
 
     [Fact]
