@@ -67,13 +67,9 @@ public partial class MainPage : ContentPage
         var dejanje = kdo as ImageButton;
         var dejanje1 = dejanje.GetHashCode();
         string hashSlike = "";
-        string hashVred = "";
-        string hashKlju = "";
         string hashE1 = "";
-        string hashE2 = "";
         string hashE3 = "";
         string hashE4 = "";
-        string hashE5 = "";
         string hashE6 = "";
         string hashE7 = "";
         string hashE8 = "";
@@ -82,17 +78,12 @@ public partial class MainPage : ContentPage
         // in Hasheki wins.
         foreach(var vrni in Hasheki)
         {
-            var a1 = vrni.HashSlike;
-            if (a1 == dejanje1.ToString())
+            if (vrni.HashSlike == dejanje1.ToString())
             {
                 hashSlike = vrni.HashSlike;
-                hashVred = vrni.HashVrednosti;
-                hashKlju = vrni.HashKljukice;
                 hashE1 = vrni.HashE1;
-                hashE2 = vrni.HashE2;
                 hashE3 = vrni.HashE3;
                 hashE4 = vrni.HashE4;
-                hashE5 = vrni.HashE5;
                 hashE6 = vrni.HashE6;
                 hashE7 = vrni.HashE7;
                 hashE8 = vrni.HashE8;
@@ -141,8 +132,7 @@ public partial class MainPage : ContentPage
                                         var artikelStevilka = 1;
                                         foreach(var artikel in p4)
                                         {
-                                            var p5 = artikel as Element;
-                                            var p7 = p5 as VerticalStackLayout;
+                                            var p7 = artikel as VerticalStackLayout;
                                             ujemanje = p7.GetHashCode();
                                             if(ujemanje.ToString() == hashE7)
                                             {
@@ -447,8 +437,7 @@ public partial class MainPage : ContentPage
     {
         DodajPritisk();
         int stPredalnikov = 0;
-        // vsiArtikli and the Predalnik, Predal and Artikel lists are filled but not read anywhere
-        // in the code shown.
+        // vsiArtikli and the Predalnik, Predal and Artikel lists are filled but not read.
         int vsiArtikli = 1;
         try
         {
@@ -621,7 +610,6 @@ public partial class MainPage : ContentPage
                     // The box cannot be toggled by the user; it only changes in code, through
                     // SlikaClicked and UrejanjeElementov.
                     kljukica.IsEnabled = false;
-                    var pickOptions = new PickOptions();
                     potIzdelaneSlike = "";
                     try
                     {
@@ -643,12 +631,11 @@ public partial class MainPage : ContentPage
                     // A new item starts full: its current amount equals its target amount.
                     vs.TrenutnaKolicinaArtikla = stElementov;
                     vs.StArtikla = artikel.ToString();
-                    vs.ImeArtikla = imeArtiklov.ToString();
-                    vs.KolicinaArtikla = stElementov.ToString();
+                    vs.ImeArtikla = imeArtiklov;
+                    vs.KolicinaArtikla = stElementov;
                     vs.PotSlikeArtikla = potIzdelaneSlike;
                     vs.ImePredalnika = ImeP;
                     await database.SaveItemAsync(vs);
-                    var h = Hasheki;
                     var hi = new HashObjektov();
                     // Hash strings of the live controls are the only link from a tapped control
                     // back to its place in the tree. They are only valid for these control
@@ -667,7 +654,7 @@ public partial class MainPage : ContentPage
                     hi.KolicinaArtikla = stElementov;
                     hi.ImeArtikla = imeArtiklov;
                     hi.TrenutnaKolicina = stElementov;
-                    h.Add(hi);
+                    Hasheki.Add(hi);
                     
 
                     stInKlj.Children.Add(stevilo);
@@ -678,13 +665,12 @@ public partial class MainPage : ContentPage
 
                     flex.Children.Add(Enota);
 
-                    var k = Ar;//k-seznam artiklov
                     var k1 = new Artikel();//k1-velikost posameznega
                     // The +5 offset and the constant "1" hash are written into the Artikel list,
                     // and that list is never read.
                     k1.StevilkaArtikla = (artikel + 5).ToString();
-                    k1.HashArtikla = (1).ToString();
-                    k.Add(k1);
+                    k1.HashArtikla = "1";
+                    Ar.Add(k1);
 
                     artikel++;
                     vsiArtikli++;
@@ -692,23 +678,21 @@ public partial class MainPage : ContentPage
                 glavniVSL.Children.Add(flex);
                 mejaPredala.Content = glavniVSL;
                 vertikalniPredal.Children.Add(mejaPredala);
-                var pr = Pr;//Pr-seznam vseh predalov
                 var pr1 = new Predal();//pr1-velikost posameznega
                 pr1.StevilkaPredala = predal.ToString();
-                pr1.HashPredala = (1).ToString();
-                pr.Add(pr1);
+                pr1.HashPredala = "1";
+                Pr.Add(pr1);
                 predal++;
             } while (predal < stPredalov + 1);
             vertikalniPredalnik.Children.Add(imePredalnika);
             vertikalniPredalnik.Children.Add(vertikalniPredal);
             mejaPredalnika.Content = vertikalniPredalnik;
             PrikazVsehPredalnikov.Children.Add(mejaPredalnika);
-            var pred = Pred;//Pred-seznam vseh predalnikov
             var pred1 = new Predalnik();//pred1-trenutni predalnik
             pred1.StevilkaPredalnika = predalnik.ToString();
             pred1.HashPredalnika = mejaPredalnika.GetHashCode().ToString();
             pred1.Predali = Pr;
-            pred.Add(pred1);
+            Pred.Add(pred1);
             predalnik++;
         } while (predalnik < prviPredalnik + stPredalnikov);
     }
@@ -788,7 +772,6 @@ public partial class MainPage : ContentPage
                     Margin = new Thickness(0, 0, 10, 0)
                 };
                 imenoArtikla.Text = imeArtikla;
-                var flx = new FlexLayout();
                 hsl.Children.Add(kljukica);
                 hsl.Children.Add(imenoArtikla);
                 Flex.Children.Add(hsl);
@@ -1034,7 +1017,6 @@ public partial class MainPage : ContentPage
                     }
                     kljuka.CheckedChanged += (sender, e) => { KljukicaSpremenjena(sender); };
                     kljuka.IsEnabled = false;
-                    var pickOptions = new PickOptions();
                     try
                     {
                         // An empty path from a photo-less item is passed here as well; any
@@ -1061,7 +1043,7 @@ public partial class MainPage : ContentPage
                     hasheki.ImeArtikla = imenoArtikli;
                     // The in-memory current amount is set to the target, not to the stored current
                     // amount shown on the Label.
-                    hasheki.TrenutnaKolicina = velikostArtikli.ToString();
+                    hasheki.TrenutnaKolicina = velikostArtikli;
                     Hasheki.Add(hasheki);
                     stInKlj.Children.Add(stevilo);
                     stInKlj.Children.Add(kljuka);
@@ -1070,7 +1052,7 @@ public partial class MainPage : ContentPage
                     flex.Children.Add(Enota);
                     var artik = new Artikel();
                     artik.StevilkaArtikla = (artikel + 5).ToString();
-                    artik.HashArtikla = (1).ToString();
+                    artik.HashArtikla = "1";
                     ListArtikli.Add(artik);
                     artikel++;
                     vsiArtikli++;
@@ -1080,7 +1062,7 @@ public partial class MainPage : ContentPage
                 vertikalniPredal.Children.Add(meja1);
                 var pr = new Predal();
                 pr.StevilkaPredala = predal.ToString();
-                pr.HashPredala = (1).ToString();
+                pr.HashPredala = "1";
                 ListPredali.Add(pr);
 
                 predal++;
