@@ -292,12 +292,12 @@ public partial class MainPage : ContentPage
             string hashSlike = "";
             string hashVred = "";
             string hashKlju = "";
-            string hashE1 = "";
-            string hashE2 = "";
-            string hashE3 = "";
-            string hashE4 = "";
-            string hashE5 = "";
-            string hashE6 = "";
+            string hashMejePredalnika = "";
+            string hashVertikalnegaPredala = "";
+            string hashMejePredala = "";
+            string hashFlexa = "";
+            string hashEnote = "";
+            string hashStInKlj = "";
             string hashKolicinaArtikla = "";
             foreach (var pojdi in Hasheki)
             {
@@ -306,61 +306,60 @@ public partial class MainPage : ContentPage
                     hashSlike = pojdi.HashSlike;
                     hashVred = pojdi.HashVrednosti;
                     hashKlju = pojdi.HashKljukice;
-                    hashE1 = pojdi.HashE1;
-                    // The fields are shifted on purpose: UrejanjeElementov expects cabinet border,
-                    // inner drawer list, drawer border, flex, item unit and row, which are HashE1,
-                    // E3, E4, E6, E7 and E8. HashE2 and HashE5 are skipped because their
-                    // containers are reached through Content.
-                    hashE2 = pojdi.HashE3;
-                    hashE3 = pojdi.HashE4;
-                    hashE4 = pojdi.HashE6;
-                    hashE5 = pojdi.HashE7;
-                    hashE6 = pojdi.HashE8;
+                    hashMejePredalnika = pojdi.HashE1;
+                    // UrejanjeElementov takes the cabinet border, inner drawer list, drawer border,
+                    // flex, item unit and row, which are HashE1, E3, E4, E6, E7 and E8. HashE2 and
+                    // HashE5 are skipped because their containers are reached through Content.
+                    hashVertikalnegaPredala = pojdi.HashE3;
+                    hashMejePredala = pojdi.HashE4;
+                    hashFlexa = pojdi.HashE6;
+                    hashEnote = pojdi.HashE7;
+                    hashStInKlj = pojdi.HashE8;
                     hashKolicinaArtikla = pojdi.KolicinaArtikla;
                 }
             }
             // The target amount is passed as the new text, so a checked box means the item has
             // been restocked to its full amount.
-            UrejanjeElementov(hashSlike, hashVred, hashKlju, hashE1, hashE2, hashE3, hashE4, hashE5, hashE6, hashKolicinaArtikla);
+            UrejanjeElementov(hashSlike, hashVred, hashKlju, hashMejePredalnika, hashVertikalnegaPredala, hashMejePredala, hashFlexa, hashEnote, hashStInKlj, hashKolicinaArtikla);
         }
     }
     /// <summary>
-    /// Finds one item row by walking the same hash chain as SlikaClicked. It sets the Label to e7
-    /// and the CheckBox to checked. i1 and i3 are not read.
+    /// Finds one item row by walking the same hash chain as SlikaClicked. It sets the Label to
+    /// kolicinaArtikla and the CheckBox to checked. hashSlike and hashKljukice are not read.
     /// </summary>
-    public void UrejanjeElementov(string i1, string i2, string i3, string e1, string e2, string e3, string e4, string e5, string e6, string e7)
+    public void UrejanjeElementov(string hashSlike, string hashVrednosti, string hashKljukice, string hashMejePredalnika, string hashVertikalnegaPredala, string hashMejePredala, string hashFlexa, string hashEnote, string hashStInKlj, string kolicinaArtikla)
     {
         foreach (var predalnik in PrikazVsehPredalnikov)
         {
             var p = predalnik as Element;
-            if (p.GetHashCode().ToString() == e1)
+            if (p.GetHashCode().ToString() == hashMejePredalnika)
             {
                 var p1 = p as Border;
                 var p2 = p1.Content as VerticalStackLayout;
                 foreach (var predal in p2)
                 {
                     var p3 = predal as Element;
-                    if(p3.GetHashCode().ToString() == e2)
+                    if(p3.GetHashCode().ToString() == hashVertikalnegaPredala)
                     {
                         var p4 = p3 as VerticalStackLayout;
                         foreach (var predal1 in p4)
                         {
                             var p5 = predal1 as Element;
-                            if (p5.GetHashCode().ToString() == e3)
+                            if (p5.GetHashCode().ToString() == hashMejePredala)
                             {
                                 var p6 = p5 as Border;
                                 var p7 = p6.Content as VerticalStackLayout;
                                 foreach (var predal2 in p7)
                                 {
                                     var p8 = predal2 as Element;
-                                    if (p8.GetHashCode().ToString() == e4)
+                                    if (p8.GetHashCode().ToString() == hashFlexa)
                                     {
                                         var p9 = p8 as FlexLayout;
                                         foreach (var artikel in p9)
                                         {
                                             var p10 = artikel as Element;
                                             var p11 = p10 as VerticalStackLayout;
-                                            if (p11.GetHashCode().ToString() == e5)
+                                            if (p11.GetHashCode().ToString() == hashEnote)
                                             {
                                                 foreach (var cel in p11)
                                                 {
@@ -368,19 +367,19 @@ public partial class MainPage : ContentPage
                                                     try
                                                     {
                                                         var p12 = cele as HorizontalStackLayout;
-                                                        if (p12.GetHashCode().ToString() == e6)
+                                                        if (p12.GetHashCode().ToString() == hashStInKlj)
                                                         {
                                                             foreach (var cel2 in p12)
                                                             {
                                                                 var cele2 = cel2 as Element;
                                                                 try
                                                                 {
-                                                                    (cele2 as Label).Text = e7;
+                                                                    (cele2 as Label).Text = kolicinaArtikla;
                                                                     foreach(var ids in Hasheki)
                                                                     {
-                                                                        if(ids.HashVrednosti == i2)
+                                                                        if(ids.HashVrednosti == hashVrednosti)
                                                                         {
-                                                                            ids.TrenutnaKolicina = e7;
+                                                                            ids.TrenutnaKolicina = kolicinaArtikla;
                                                                         }
                                                                     }
                                                                 }
@@ -846,14 +845,14 @@ public partial class MainPage : ContentPage
             var hashSlike = id.HashSlike;
             var hashVred = id.HashVrednosti;
             var hashKlju = id.HashKljukice;
-            var hashE1 = id.HashE1;
-            var hashE2 = id.HashE3;
-            var hashE3 = id.HashE4;
-            var hashE4 = id.HashE6;
-            var hashE5 = id.HashE7;
-            var hashE6 = id.HashE8;
+            var hashMejePredalnika = id.HashE1;
+            var hashVertikalnegaPredala = id.HashE3;
+            var hashMejePredala = id.HashE4;
+            var hashFlexa = id.HashE6;
+            var hashEnote = id.HashE7;
+            var hashStInKlj = id.HashE8;
             var hashKolicinaArtikla = id.KolicinaArtikla;
-            UrejanjeElementov(hashSlike, hashVred, hashKlju, hashE1, hashE2, hashE3, hashE4, hashE5, hashE6, hashKolicinaArtikla);
+            UrejanjeElementov(hashSlike, hashVred, hashKlju, hashMejePredalnika, hashVertikalnegaPredala, hashMejePredala, hashFlexa, hashEnote, hashStInKlj, hashKolicinaArtikla);
         }
         var db = await database.GetItemsAsync();
         foreach (var evo in db)
