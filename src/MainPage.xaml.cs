@@ -864,8 +864,8 @@ public partial class MainPage : ContentPage
     }
     private async void btnTestBaze_Clicked(object sender, EventArgs e)
     {
-        var insert1 = await database.GetItemsAsync();
-        foreach (var x in insert1)
+        var vrstice = await database.GetItemsAsync();
+        foreach (var x in vrstice)
         {
             await DisplayAlert("Vse", x.ID.ToString() + " " + x.StPredalnika + " " + x.StPredala + " " + x.StArtikla + " " + x.ImeArtikla + " " + x.KolicinaArtikla +" "+ x.TrenutnaKolicinaArtikla, "V redu");
         }
